@@ -59,7 +59,7 @@ public class equip_weapon_buttons : MonoBehaviour {
     }
     public void get_weapons_number()
     {
-        // Returns 0 when the key was never saved, so weapon 0 then shows as equipped.
-        weapon_no = PlayerPrefs.GetInt("levels_unlocked");
+        // The weapon saved by game_data, weapon 1 until one is set.
+        weapon_no = game_data.Instance.get_ist_weapon_no();
     }
 }

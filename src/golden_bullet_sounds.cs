@@ -75,5 +75,6 @@ public class golden_bullet_sounds : MonoBehaviour {
 	}
 
 	public void get_player(){
+		audio_player = this.gameObject.GetComponent<AudioSource> ();
 	}
 }
