@@ -4,7 +4,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using CoverShooter;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.UI;
 
 static class Example
@@ -33,6 +35,36 @@ static class Example
 	static Touch touch(int finger, TouchPhase phase, float x, float y, float dx = 0f, float dy = 0f)
 	{
 		return new Touch { fingerId = finger, phase = phase, position = new Vector2(x, y), deltaPosition = new Vector2(dx, dy) };
+	}
+
+	static GameObject character(string name, int side, float x, float z)
+	{
+		var g = make(name);
+		g.transform.position = new Vector3(x, 0f, z);
+		var body = g.AddComponent<BoxCollider>();
+		body.center = new Vector3(0f, 1f, 0f);
+		body.size = new Vector3(1f, 2f, 1f);
+		g.AddComponent<CharacterHealth>();
+		g.AddComponent<CharacterMotor>().Side = side;
+		return g;
+	}
+
+	static AIController soldier(string name, float x, float z)
+	{
+		var g = character(name, 0, x, z);
+		g.AddComponent<NavMeshAgent>();
+		g.GetComponent<CharacterMotor>().Weapons = new[] { g.AddComponent<Gun>() };
+		return g.AddComponent<AIController>();
+	}
+
+	static Cover wall(float x, float z)
+	{
+		var g = make("wall");
+		g.transform.position = new Vector3(x, 0f, z);
+		var box = g.AddComponent<BoxCollider>();
+		box.center = new Vector3(0f, 0.5f, 0f);
+		box.size = new Vector3(3f, 1f, 0.4f);
+		return g.AddComponent<Cover>();
 	}
 
 	static float yaw(GameObject g) { return g.transform.eulerAngles.y; }
@@ -152,8 +184,20 @@ static class Example
 		var spawned = make("spawned").AddComponent<enemy_properties>();
 		var dummy = make("dummy").AddComponent<test_enemy_script>();
 
+		// An AI soldier with a wall before and behind it, facing an enemy 16m off, and two sentries far
+		// away: they are spawned for job 21.
+		int spawned_from = scene.Count;
+		var ai = soldier("soldier", 100f, 0f);
+		var foe = character("foe", 1, 100f, 16f);
+		foe.GetComponent<CharacterHealth>().Health = 1000f;
+		var front = wall(100f, 3f);
+		var back = wall(100f, -3f);
+		var sentry = soldier("sentry", 300f, 0f);
+		var sentry_friend = soldier("sentry friend", 303f, 0f);
+
+		var fight = scene.Skip(spawned_from).ToList();
 		foreach (var g in scene.ToArray())
-			if (g != fade && g != freeze_item) g.SetActive(true);
+			if (g != fade && g != freeze_item && !fight.Contains(g)) g.SetActive(true);
 
 		// 1. Touch look: the first frame snaps to the start yaw, then a drag turns the view.
 		Host.Frame();
@@ -293,5 +337,32 @@ static class Example
 		Console.WriteLine("19 spawn id: {0}", typeof(enemy_properties).GetField("my_id", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(spawned));
 		dummy.damage(50);
 		Console.WriteLine("20 test enemy: damage(50) accepted, still in the scene {0}", dummy.gameObject.activeInHierarchy);
+	
+		// 21. Cover AI.
+		foreach (var g in fight) g.SetActive(true);
+		var ai_gun = ai.GetComponent<Gun>();
+		var ai_motor = ai.GetComponent<CharacterMotor>();
+		Host.Frames(15);
+		bool early = ai.IsAware;
+		Host.Frames(30);
+		bool aware = ai.IsAware;
+		int low = ai_gun.Clip, reloads = 0;
+		bool covered = false;
+		for (int i = 0; i < 600; i++)
+		{
+			int clip_before = ai_gun.Clip;
+			Host.Frame();
+			low = Math.Min(low, ai_gun.Clip);
+			reloads += ai_gun.Clip > clip_before ? 1 : 0;
+			covered |= ai_motor.Cover == front;
+		}
+		float foe_health = foe.GetComponent<CharacterHealth>().Health;
+		ai.GetComponent<CharacterHealth>().Health = ai.Fighting.MinHealth;
+		Host.Frames(1200);
+		bool retreated = ai_motor.Cover == back;
+		bool sentry_before = sentry.IsAware;
+		sentry.SendMessage("OnHit");
+		Console.WriteLine("21 cover AI: aware at 0.25 s {0}, at 0.75 s {1}; foe health 1000 -> {2}; in the front cover {3}; clip down to {4}, reloaded {5} times; at MinHealth in the back cover {6}; a hit sentry aware {7} -> {8}, its friend {9}",
+			early, aware, foe_health, covered, low, reloads, retreated, sentry_before, sentry.IsAware, sentry_friend.IsAware);
 	}
 }

@@ -146,6 +146,7 @@ namespace CoverShooter
 					else
 					{
 						_reaction -= Time.deltaTime;
+						_isAware = false;
 					}
 				}
 				else if (_isAware && !wasAware)
@@ -258,7 +259,7 @@ namespace CoverShooter
 							// While moving (takeCover, approach, retreat), fire only in the first
 							// Duration seconds of each Duration+Wait cycle counted by
 							// _walkingBurstWait.
-							if (!isDoingSomething || _walkingBurstWait < WalkingBursts.Duration)
+							if (isDoingSomething || _walkingBurstWait < WalkingBursts.Duration)
 							{
 								// With a good target cover, fire only once the smoothed aim is
 								// within 0.5m of the sample. It also never fires while hiding, or
@@ -546,7 +547,7 @@ namespace CoverShooter
 				case AIState.hideInCover:
 					return isSituationRight && !isEnemyMoved && time <= currentSettings.Wait && next.IsTargetCoverGood && isCanSee;
 				case AIState.retreat:
-					return next.IsRetreating && Behaviour.IsRetreatingUsingCovers && isCanSee;
+					return next.IsRetreating && !Behaviour.IsRetreatingUsingCovers && isCanSee;
 				case AIState.reloadInCover:
 					return !next.IsGunReady;
 				case AIState.none:
