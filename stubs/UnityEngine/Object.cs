@@ -112,6 +112,17 @@ namespace UnityEngine
 				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			var c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
+			// As in Unity, a RectTransform takes the place of the object's Transform.
+			if (c is Transform t)
+			{
+				t.parent = transform.parent;
+				t.localPosition = transform.localPosition;
+				t.localRotation = transform.localRotation;
+				foreach (var child in transform.children.ToArray()) child.parent = t;
+				transform.parent = null;
+				components.Remove(transform);
+				transform = t;
+			}
 			components.Add(c);
 			if (activeInHierarchy) Host.activate(c);
 			return c;
