@@ -54,7 +54,6 @@ namespace UnityEngine
 		public static void Frame(float delta = 1f / 60f)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = delta;
 			Time.unscaledTime += delta;
 			Time.deltaTime = delta * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -91,7 +90,7 @@ namespace UnityEngine
 			destroys.Clear();
 			next_touches = new Touch[0];
 			Input.touches = new Touch[0];
-			Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0f;
+			Time.time = Time.deltaTime = Time.unscaledTime = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
 			PlayerPrefs.DeleteAll();

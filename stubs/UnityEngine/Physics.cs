@@ -64,12 +64,6 @@ namespace UnityEngine
 			return hits.OrderBy(h => h.distance).ToList();
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity)
-		{
-			hitInfo = cast(origin, direction, maxDistance).FirstOrDefault();
-			return hitInfo.collider != null;
-		}
-
 		public static int RaycastNonAlloc(Vector3 origin, Vector3 direction, RaycastHit[] results, float maxDistance = Mathf.Infinity)
 		{
 			var hits = cast(origin, direction, maxDistance);
