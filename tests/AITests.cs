@@ -2,6 +2,7 @@ using CoverShooter;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
+using static Rig;
 
 /// <summary>An AI soldier facing an enemy 16m off in sight, across a low wall 3m ahead of it.</summary>
 public class AITests : Scene
@@ -24,7 +25,7 @@ public class AITests : Scene
 
 	static GameObject character(string name, int side, Vector3 position)
 	{
-		var obj = make(name);
+		var obj = go(name);
 		obj.transform.position = position;
 		var body = obj.AddComponent<BoxCollider>();
 		body.center = new Vector3(0f, 1f, 0f);
@@ -46,7 +47,7 @@ public class AITests : Scene
 	/// <summary>A wall 3m wide and 1m high (low), sheltering its -z side from the +z side.</summary>
 	static Cover wall(Vector3 position)
 	{
-		var obj = make("wall");
+		var obj = go("wall");
 		obj.transform.position = position;
 		var box = obj.AddComponent<BoxCollider>();
 		box.center = new Vector3(0f, 0.5f, 0f);

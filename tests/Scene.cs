@@ -13,11 +13,6 @@ public abstract class Scene
 		GameManager1.sound_volume = 1f;
 	}
 
-	protected static GameObject make(string name, string tag = "Untagged")
-	{
-		return new GameObject(name) { tag = tag };
-	}
-
 	protected static AudioClip clip(string name, float seconds = 1f)
 	{
 		return AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false);

@@ -71,7 +71,7 @@ namespace UnityEngine
 				if (b.started && b.isActiveAndEnabled) call(b, "Update");
 			foreach (var co in coroutines.ToArray())
 				if (!co.stopped && co.frame < Time.frameCount && Time.time >= co.resume_time) step(co);
-			foreach (var b in behaviours())
+			foreach (var b in live)
 				if (b.started && b.isActiveAndEnabled) call(b, "LateUpdate");
 			foreach (var d in destroys.ToArray())
 				if (d.Value <= Time.time)
