@@ -718,6 +718,11 @@ namespace CoverShooter
 					}
 					toT = 0;
 					start += 1;
+					if (start + 1 < pathLength)
+					{
+						from = corners[start];
+						to = corners[start + 1];
+					}
 				}
 			}
 
