@@ -8,19 +8,11 @@ public class Sounds_Manager_NEW : MonoBehaviour
 	private 	AudioSource			m_audioSource;
 	private 	int					counter = 1;
 
-	void Start()
-	{
-		m_audioSource = GetComponent<AudioSource>();
-
-		// The integer Random.Range excludes its maximum, so this picks clips 1 to Length-2.
-		int random_start = Random.Range (1, BG_VoiceOvers.Length-1);
-		m_audioSource.PlayOneShot (BG_VoiceOvers [random_start], 1);
-		StartCoroutine (start_sounds ());
-	}
-
+	// OnEnable also runs on the first activation, before Start, so it alone starts the sounds.
 	void OnEnable(){
 		m_audioSource = GetComponent<AudioSource>();
 
+		// The integer Random.Range excludes its maximum, so this picks clips 1 to Length-2.
 		int random_start = Random.Range (1, BG_VoiceOvers.Length-1);
 		m_audioSource.PlayOneShot (BG_VoiceOvers [random_start], 1);
 

@@ -52,7 +52,6 @@ public class camera_lookat : MonoBehaviour {
         if (can_move)
         {
 
-            transform.LookAt(target.position);
            Quaternion targetRotation = Quaternion.LookRotation(target.position - transform.position);
             // At 60 fps the blend factor is about 0.0017 of the remaining angle per frame.
             transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * 0.1f);

@@ -143,7 +143,6 @@ public class interactive_sound_player : MonoBehaviour {
 	}
 
 	public void play_spotted_sound(){
-		generic_player (spotted_sound);
 		if(GameManager1.sound_volume < 0){
 			return;
 		}
@@ -295,7 +294,7 @@ public class interactive_sound_player : MonoBehaviour {
 		if(GameManager1.sound_volume < 0){
 			return;
 		}
-		audio_player.PlayOneShot (running_sound, generic_vol);
+		audio_player.PlayOneShot (breath, generic_vol);
 	}
 
 	public void player_hit(){

@@ -81,6 +81,7 @@ public class radial_slider_zoom : MonoBehaviour, IPointerDownHandler {
 					if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled){
 						if(slider_finger_id == touch.fingerId){
 						slider_finger_id = -1;
+						touch_start = false;
 						
 						can_save_value = false;
 							player_obj.SendMessage ("now_move");
@@ -91,6 +92,7 @@ public class radial_slider_zoom : MonoBehaviour, IPointerDownHandler {
 			}else{
 			//reset pos
 			slider_finger_id = -1;
+			touch_start = false;
 			can_save_value = false;
 				player_obj.SendMessage ("now_move");
 			}

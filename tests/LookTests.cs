@@ -78,6 +78,10 @@ public class LookTests : Scene
 		Host.Frame();
 		drag(3, 150);
 		Assert.Equal(45, look.rotationXtemp, 0.05);
+		Host.PointerDown(dial);
+		step(touch(6, TouchPhase.Began, 300));
+		step(touch(6, TouchPhase.Moved, 150, dy: -150));
+		Assert.Equal(50, s._value, 0.001);
 	}
 
 	[Fact]
@@ -118,9 +122,11 @@ public class LookTests : Scene
 		t.position = new Vector3(10, 0, 0);
 		cam.Assign_New_Target(t);
 		Assert.InRange(off(cam.transform, t.position), 0, 0.1);
-		t.position = new Vector3(0, 5, -10);
+		t.position = new Vector3(0, 0, 10);
 		Host.Frame();
-		Assert.InRange(off(cam.transform, t.position), 0, 0.1);
+		Assert.InRange(off(cam.transform, t.position), 89.8, 89.9);
+		Host.Frames(60, 1);
+		Assert.InRange(off(cam.transform, t.position), 0, 0.5);
 		cam.stop_moving();
 		t.position = new Vector3(-10, 0, 0);
 		Host.Frame();

@@ -40,11 +40,11 @@ public class SoundTests : Scene
 		g.SetActive(true);
 		Host.Frames(9, 0.5f);
 		int first = src.played.Count;
-		Assert.InRange(first, 1, 2);
+		Assert.Equal(1, first);
 		Host.Frames(40, 0.5f);
 		var order = src.played.Select(p => Array.IndexOf(c, p.Key)).ToList();
 		Assert.All(order.Take(first), i => Assert.InRange(i, 1, 3));
-		Assert.True(order.Count - first >= 8);
+		Assert.Equal(4, order.Count - first);
 		for (int i = first; i < order.Count; i++) Assert.Equal((i - first + 1) % 4, order[i]);
 		m.enabled = false;
 		Host.Frames(20, 0.5f);
@@ -62,6 +62,7 @@ public class SoundTests : Scene
 	[InlineData("play_wave_sound", "wave_sounds")]
 	[InlineData("play_youare_notforjob", "you_not_forjob")]
 	[InlineData("play_you_spotted", "you_are_spotted")]
+	[InlineData("play_spotted_sound", "spotted_sound")]
 	[InlineData("play_youare_notgood", "you_are_notgood")]
 	[InlineData("play_golden_shot", "golden_bullet")]
 	[InlineData("play_head_shot", "head_shot", 1f)]
